@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[RequireComponent(typeof(Button))]
+public class AnimationControlButton : MonoBehaviour
+{
+    [SerializeField] private Image btnImage;
+    [SerializeField] private Animator anim;
+
+    [SerializeField] private Sprite playSprite;
+    [SerializeField] private Sprite pauseSprite;
+
+    private void Start()
+    {
+    }
+
+    /// <summary>
+    /// Pausing disables the whole Animator component; its enabled flag is the only play state kept.
+    /// </summary>
+    public void PlayPauseAnimation()
+    {
+        anim.enabled = !anim.enabled;
+    }
+
+    private void SetSprite()
+    {
+        btnImage.sprite = anim.enabled ? pauseSprite : playSprite;
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+/// <summary>
+/// Has no behaviour; both methods are empty.
+/// </summary>
+public class AppAutoSigner : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+namespace Branoro.Popups
+{
+    public class PopupHandler : MonoBehaviour
+    {
+        // data
+        public PopupType type;
+
+        
+        // ref
+        [SerializeField] private PopupDataEvent onDisplay;
+
+        [SerializeField] private PopupsManager manager;
+
+        // logic
+
+        public void Display(PopupData popupData)
+        {
+            if (onDisplay != null)
+            {
+                onDisplay.Invoke(popupData);
+            }
+        }
+
+
+        /// <summary>
+        /// Registers by its type on enable; the manager keeps only the last Alert handler enabled.
+        /// </summary>
+        private void OnEnable()
+        {
+            manager.RegisterPopupHandler(this);
+        }
+
+        /// <summary>
+        /// Disabling any Alert handler clears the manager's slot, even if another one registered
+        /// after it.
+        /// </summary>
+        private void OnDisable()
+        {
+            manager.UntegisterPopupHandler(this);
+        }
+    }
+}

@@ -1,0 +1,147 @@
+using System.Threading;
+using UnityEngine;
+
+/// <summary>
+/// Same scan as qrCam, but also starts a background decode loop; the first success from either side
+/// stops scanning.
+/// </summary>
+public class QRDetection : MonoBehaviour
+{
+    public StringUnityEvent OnQrReady;
+
+    public bool enabledDecoding = false;
+    Thread qrThread;
+    sbyte[] c;
+    private int W, H;
+    Object thisLock = new Object();
+    bool enablerFromOtherthread = false;
+    private string lastResult;
+    private bool enabledOnce;
+
+    [ContextMenu("Start Scanning()")]
+    public void StartScanning()
+    {
+        EnableQRDecoding();
+    }
+
+    public void EnableQRDecoding()
+    {
+        if (enabledOnce)
+        {
+            return;
+        }
+        enabledOnce = true;
+        GetCameraImage();
+        // Only one worker at a time; a thread left from an earlier scan is aborted first.
+        if (qrThread != null)
+        {
+            qrThread.Abort();
+        }
+        qrThread = new Thread(DecodeQR);
+        qrThread.Start();
+        enablerFromOtherthread = true;
+        enabledDecoding = true;
+    }
+
+    void Update()
+    {
+        if (enabledDecoding)
+        {
+            // The worker sets this false after a decode, so the main thread then reports its
+            // result.
+            if (!enablerFromOtherthread)
+            {
+                StopQR();
+                return;
+            }
+
+
+
+            GetCameraImage();
+            if (c == null || c.Length == 0)
+            {
+                return;
+            }
+
+            try
+            {
+                lastResult = new com.google.zxing.qrcode.QRCodeReader().decode(c, W, H).Text;
+                enablerFromOtherthread = false;
+                StopQR();
+            }
+            catch (com.google.zxing.ReaderException ex)
+            {
+                Debug.Log(ex.Message);
+            }
+
+
+        }
+    }
+
+    [ContextMenu("StopQR()")]
+    public void StopQR()
+    {
+        if (qrThread != null)
+        {
+            qrThread.Abort();
+        }
+        CancelQRREading();
+        Debug.Log("QR: " + lastResult);
+        if (OnQrReady != null)
+            OnQrReady.Invoke(lastResult);
+        // Lets EnableQRDecoding start a new scan.
+        enabledOnce = false;
+    }
+
+
+    public void CancelQRREading()
+    {
+        enabledDecoding = false;
+        c = null;
+
+    }
+
+    private void GetCameraImage()
+    {
+        Vuforia.CameraDevice.Instance.SetFrameFormat(Vuforia.Image.PIXEL_FORMAT.GRAYSCALE, true);
+        Vuforia.Image image = Vuforia.CameraDevice.Instance.GetCameraImage(Vuforia.Image.PIXEL_FORMAT.GRAYSCALE);
+
+		if (image != null) 
+		{
+            c = new sbyte[image.Pixels.Length];
+            for (int i = 0; i < image.Pixels.Length; i++)
+            {
+                c[i] = (sbyte)image.Pixels[i];
+            }
+            W = image.Width;
+            H = image.Height;
+        }
+
+ 
+    }
+
+    /// <summary>
+    /// Runs until enabledDecoding goes false; failed decodes are swallowed so the loop keeps
+    /// trying.
+    /// </summary>
+    private void DecodeQR()
+    {
+		while (enabledDecoding) 
+		{
+            try
+            {
+                lock (thisLock)
+                {
+
+                    lastResult = new com.google.zxing.qrcode.QRCodeReader().decode(c, W, H).Text;
+                    enablerFromOtherthread = false;
+                }
+
+            }
+            catch
+            {
+
+            }
+		}
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no data yet.
+/// </summary>
+public class SceneTransitionData : ScriptableObject
+{
+
+}

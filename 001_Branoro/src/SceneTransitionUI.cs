@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SceneTransitionUI : MonoBehaviour
+{
+    public string sceneName;
+    public void StartTransition()
+    {
+        // Throws if no SceneTransition object is loaded.
+        SceneTransition sls = FindObjectOfType<SceneTransition>();
+        sls.LoadScene(sceneName);
+    }
+}

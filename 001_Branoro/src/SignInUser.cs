@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+using UnityEngine.Networking;
+
+[Serializable]
+public class SignInUser
+{
+    public UserDTO User;
+}
