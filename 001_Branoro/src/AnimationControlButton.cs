@@ -12,6 +12,7 @@ public class AnimationControlButton : MonoBehaviour
 
     private void Start()
     {
+        SetSprite();
     }
 
     /// <summary>
@@ -20,6 +21,7 @@ public class AnimationControlButton : MonoBehaviour
     public void PlayPauseAnimation()
     {
         anim.enabled = !anim.enabled;
+        SetSprite();
     }
 
     private void SetSprite()

@@ -64,7 +64,7 @@ public class BendedPart : MonoBehaviour
     }
 
     /// <summary>
-    /// The done callback is never invoked, so callers must not wait on it.
+    /// Calls done once the final pose is set, in either direction.
     /// </summary>
     private IEnumerator Animating(Action done, int direction = 1)
     {
@@ -81,6 +81,7 @@ public class BendedPart : MonoBehaviour
                 transform.rotation = Quaternion.Slerp(initialRotation, bendedRotation, (float)((float)frame / (float)(animationFrames)));
             }
             transform.rotation = bendedRotation;
+            done();
         }
         else {
 
@@ -93,6 +94,7 @@ public class BendedPart : MonoBehaviour
                 transform.rotation = Quaternion.Slerp(initialRotation, bendedRotation, (float)((float)frame / (float)(animationFrames)));
             }
             transform.rotation = initialRotation;
+            done();
         }
     }
 

@@ -70,6 +70,7 @@ public class LamieraAnimationEvents : MonoBehaviour
                 punzoneB.Play("punch");
                 break;
             case "C":
+                punzoneC.Play("punch");
                 break;
             case "D":
                 punzoneD.Play("punch");

@@ -45,9 +45,9 @@ public class LoginForm : MonoBehaviour
     {
         if (ValidateForm())
         {
-            // Only the remember-me choice is stored here. The email and password are not written
-            // back.
             userData.UserVars.rememberme.Value = remembermeToggle.isOn;
+            userData.UserVars.email.Value = emailInput.text;
+            userData.UserVars.password.Value = passwordInput.text;
             if (onStartLogin != null)
                 onStartLogin.Invoke();
         }

@@ -84,19 +84,19 @@ public class MarketingLanguage : MonoBehaviour
         int index;
         switch (lang)
         {
-            case Localization.LanguageSubset.it:
+            case Localization.LanguageSubset.Italian:
                 index = 3;
                 break;
-            case Localization.LanguageSubset.de:
+            case Localization.LanguageSubset.German:
                 index = 2;
                 break;
-            case Localization.LanguageSubset.pt:
+            case Localization.LanguageSubset.Portuguese:
                 index = 4;
                 break;
-            case Localization.LanguageSubset.ru:
+            case Localization.LanguageSubset.Russian:
                 index = 6;
                 break;
-            case Localization.LanguageSubset.fr:
+            case Localization.LanguageSubset.French:
                 index = 7;
                 break;
             default:

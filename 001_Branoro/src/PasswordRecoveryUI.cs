@@ -32,9 +32,7 @@ public class PasswordRecoveryUI : MonoBehaviour
 
     public void OnSubmit()
     {
-        // The typed email is not passed in, so the request depends on the state UserManager
-        // already holds.
-        userManager.RequestPasswordReminder();
+        userManager.RequestPasswordReminder(email1.text);
 
     }
 }

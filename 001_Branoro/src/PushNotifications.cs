@@ -76,11 +76,12 @@ public class PushNotifications : MonoBehaviour
     {
         Debug.Log("Error : " + _error);
         Debug.Log("Device Token : " + _deviceToken);
-        // The token is stored even when an error is reported, possibly as null or empty. Once
-        // stored, it blocks registration on later starts.
+        // Only a registration without an error stores its token, so a failed one is tried again on
+        // the next start.
         if (!string.IsNullOrEmpty(_error))
         {
             popupsManager.DisplayPopup(_error);
+            return;
         }
         deviceToken.Value = _deviceToken;
         PlayerPrefs.SetString("push_device_token", _deviceToken);

@@ -1,4 +1,3 @@
-using Cydazo.Configuration;
 using SceneAgnostic;
 using UnityEngine;
 using UnityEngine.UI;

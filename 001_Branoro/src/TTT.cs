@@ -104,9 +104,7 @@ public class TTT : MonoBehaviour
         // 5 with delta 10 and zoomSpeed 0.01 it moves 0.5 units.
         Vector3 castvec = vec.normalized * delta * zoomSpeed * magnitude;
         Vector3 newPos = transform.position + castvec;
-        // This is the distance from the world origin, not from the focal point, so the limits only
-        // match when the focal point sits at the origin.
-        var camToFocalMagnitude = newPos.magnitude;
+        var camToFocalMagnitude = (newPos - player.position).magnitude;
         if (camToFocalMagnitude > minZoom && camToFocalMagnitude < maxZoom)
         {
 

@@ -13,4 +13,11 @@ public static class TransformExtensions
     {
         origin.LookAt(new Vector3(other.x, origin.position.y, other.z));
     }
+
+    public static void SetTransform(this Transform transform, FreeTransformLocal local)
+    {
+        transform.localPosition = local.position;
+        transform.localRotation = local.rotation;
+        transform.localScale = local.scale;
+    }
 }

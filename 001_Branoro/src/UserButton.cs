@@ -3,7 +3,7 @@ using UnityEngine.UI;
 public class UserButton : MonoBehaviour
 {
     Button btn;
-    public ChildrenSwitcher userCanvasSwitcher;
+    public UserUIs userCanvasSwitcher;
     public MainMenu mainMenu;
     public UserManager userManager;
 
@@ -27,11 +27,11 @@ public class UserButton : MonoBehaviour
         mainMenu.CloseMenu();
         if (userManager.LoggedIn)
         {
-            userCanvasSwitcher.Switch("Logout");
+            userCanvasSwitcher.SwitchUI("Logout");
         }
         else
         {
-            userCanvasSwitcher.Switch("Login");
+            userCanvasSwitcher.SwitchUI("Login");
         }
     }
 }
