@@ -33,6 +33,7 @@ namespace Example
             countryIndex = Asset<IntegerVariable>("CurrentCountryIndex");
             countriesAsset = Asset<CountriesAsset>("Countries", ("currentCountryIndex", countryIndex));
             JsonUtility.FromJsonOverwrite(Data("countries.json"), countriesAsset);
+            Set(countriesAsset, "translatedCountriesJson", new TextAsset(Data("countries.json")));
             countriesData = Asset<CountriesData>("CountriesData",
                 ("countries_languages_json", new TextAsset(Data("countries_languages.json"))),
                 ("countries_json", Resources.Load("countries")));
@@ -138,7 +139,7 @@ namespace Example
             Add<ToggleRed>(push.gameObject, ("background", Obj("Background", push.gameObject).AddComponent<Image>()), ("handle", Obj("Handle", push.gameObject).transform));
             Wire(push.onValueChanged, pushEnabled, "set_Value", pushes, "EnablePush");
 
-            Add<CountryInitialization>(Obj("Country", canvas), ("countriesAsset", countriesAsset));
+            Add<CountryInitialization>(Obj("CountryInit", canvas), ("countriesAsset", countriesAsset));
 
             // the menu of modules, with their permission levels
             var menu = Obj("Menu", canvas);

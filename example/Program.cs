@@ -61,11 +61,14 @@ namespace Example
                 if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
                 Console.WriteLine("> " + line);
                 try { Run(Split(line)); }
-                catch (Exception e) { Console.WriteLine("! " + (e.InnerException ?? e).Message); continue; }
+                catch (Exception e) { Console.WriteLine("! " + (e.InnerException ?? e).Message + Environment.GetEnvironmentVariable("EXAMPLE_TRACE") + (Environment.GetEnvironmentVariable("EXAMPLE_TRACE") != null ? e.ToString() : "")); continue; }
                 Console.WriteLine(Screen());
             }
             return 0;
         }
+
+        /// <summary>Runs one command line, as read from the input.</summary>
+        internal static void Do(string line) => Run(Split(line));
 
         static List<string> Split(string line) =>
             Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Cast<Match>().Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value).ToList();
@@ -85,7 +88,7 @@ namespace Example
                 case "type":
                     var field = Find(a(1)).GetComponent<InputField>() ?? throw new ArgumentException(a(1) + " is no input field");
                     if (!field.isActiveAndEnabled || !field.interactable) throw new ArgumentException(a(1) + " cannot be typed in");
-                    field.text = c.Count > 2 ? c[2] : "";
+                    field.text = string.Join(" ", c.Skip(2));
                     field.onEndEdit.Invoke(field.text);
                     Engine.Step();
                     break;
@@ -193,7 +196,7 @@ namespace Example
             string line = null;
             var label = go.GetComponentInChildren<Text>();
             if (go.GetComponent<Button>() is Button b)
-                line = "button " + go.name + " \"" + label?.text + "\"" + (b.interactable ? "" : " (disabled)") + Colour(go.GetComponent<Image>()?.color, Color.white);
+                line = "button " + go.name + " \"" + label?.text + "\"" + (b.interactable ? "" : " (disabled)") + Colour(go.GetComponent<Image>()?.color, Color.white) + Colour(label?.color, Color.black) + (b.image && b.image.sprite ? " sprite " + b.image.sprite.name : "");
             else if (go.GetComponent<Toggle>() is Toggle tg)
                 line = "toggle " + go.name + (tg.isOn ? " on" : " off") + (tg.interactable ? "" : " (disabled)")
                     + Colour(t.Find("Background")?.GetComponent<Image>()?.color, Color.white) + (t.Find("Handle") is Transform h ? " handle " + h.localPosition.x : "");

@@ -1,22 +1,25 @@
 using UnityEngine;
 using ZXing;
-using ZXing.Common;
 
 namespace Example
 {
     /// <summary>
-    /// Puts a QR code made from the given text in front of the phone's camera.
+    /// Puts a QR code made from the given text in front of the phone's camera, 6 pixels a module.
     /// </summary>
     static class QR
     {
         public static void Show(string text)
         {
-            var writer = new BarcodeWriterPixelData { Format = BarcodeFormat.QR_CODE, Options = new EncodingOptions { Width = 240, Height = 240, Margin = 4 } };
-            var image = writer.Write(text);
-            var pixels = new Color32[image.Width * image.Height];
-            for (int i = 0; i < pixels.Length; i++)
-                pixels[i] = new Color32(image.Pixels[i * 4 + 2], image.Pixels[i * 4 + 1], image.Pixels[i * 4], 255);
-            CameraFeed.Show(pixels, image.Width, image.Height);
+            var matrix = new ZXing.QrCode.QRCodeWriter().encode(text, BarcodeFormat.QR_CODE, 0, 0);
+            int scale = 6, size = matrix.Width * scale;
+            var pixels = new Color32[size * size];
+            for (int y = 0; y < size; y++)
+                for (int x = 0; x < size; x++)
+                {
+                    byte v = matrix[x / scale, y / scale] ? (byte)0 : (byte)255;
+                    pixels[y * size + x] = new Color32(v, v, v, 255);
+                }
+            CameraFeed.Show(pixels, size, size);
         }
     }
 }

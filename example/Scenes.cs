@@ -28,7 +28,7 @@ namespace Example
         static void Contacts()
         {
             var canvas = SceneCanvas();
-            var init = Add<CountryInitialization>(Obj("Country", canvas), ("countriesAsset", countriesAsset));
+            var init = Add<CountryInitialization>(Obj("CountryInit", canvas), ("countriesAsset", countriesAsset));
             var managers = JObject.Parse(Data("managers.json"));
             AreaManager Manager(JToken json)
             {
@@ -114,9 +114,9 @@ namespace Example
         {
             var canvas = SceneCanvas();
             var status = Toggable("Status", canvas, false);
-            var switcher = status.gameObject.AddComponent<SuperToggableSwitcher>();
-            Label(Toggable("OPS Running", status.gameObject, false).gameObject, "Text", "OPS running");
-            Label(Toggable("OPS Stopped", status.gameObject, false).gameObject, "Text", "OPS stopped");
+            var switcher = Obj("States", status.gameObject).AddComponent<SuperToggableSwitcher>();
+            Label(Toggable("OPS Running", switcher.gameObject, false).gameObject, "Text", "OPS running");
+            Label(Toggable("OPS Stopped", switcher.gameObject, false).gameObject, "Text", "OPS stopped");
             var register = Toggable("Register", canvas, false);
             var ops = Add<OPS>(canvas, ("callerScene", callerScene), ("opsID", opsId), ("statusView", status), ("registerView", register),
                 ("statusSwitcher", switcher), ("idInput", Input(register.gameObject, "Id")));
@@ -131,7 +131,7 @@ namespace Example
             var qrImage = Add<QRImage>(preview, ("image", preview.AddComponent<RawImage>()), ("rectTransform", preview.transform));
             var result = Obj("Result", canvas, false);
             var scanner = Add<ScanQR>(canvas, ("onQrFound", new UnityEvent()), ("qRImage", qrImage), ("Audio", Obj("Beep", canvas).AddComponent<AudioSource>()), ("qrResult", qrResult));
-            var ops = Add<OPSController>(result, ("UI", result), ("qrID", Input(result, "QRCode")), ("qrResult", qrResult), ("scanQR", scanner),
+            var ops = Add<OPSController>(Obj("OPSController", canvas), ("UI", result), ("qrID", Input(result, "QRCode")), ("qrResult", qrResult), ("scanQR", scanner),
                 ("popupsManager", popups), ("userData", userData), ("url", Server("/api/QRCode/SendQRCode", "https://gate.example/api/QRCode/SendQRCode")));
             Wire(scanner.onQrFound, ops, "OnQrResult");
             Button(result, "ScanAgain", "Scan again", ops, "ScanAgain");

@@ -35,12 +35,15 @@ app.MapPost("/api/QRCode/SendQRCode", async (HttpRequest request) =>
     var body = await Body(request);
     var name = (string?)body?["username"] ?? "";
     if (!users.TryGetValue(name, out var user))
-        return Results.Json(new { Valid = false, Error = "Unknown user" });
+        return Answer(false, "Unknown user");
     if ((string?)user["Password"] != (string?)body!["password"])
-        return Results.Json(new { Valid = false, Error = "Wrong password" });
+        return Answer(false, "Wrong password");
     codes.Enqueue(new JsonObject { ["username"] = name, ["QRCode"] = (string?)body["QRCode"] });
-    return Results.Json(new { Valid = true });
+    return Answer(true, null);
 });
+
+static IResult Answer(bool valid, string? error) =>
+    Results.Text((error == null ? new JsonObject { ["Valid"] = valid } : new JsonObject { ["Valid"] = valid, ["Error"] = error }).ToJsonString(), "application/json");
 app.MapGet("/api/QRCode/SendQRCode", () => Results.Text(new JsonArray(codes.Select(c => (JsonNode)c.DeepClone()).ToArray()).ToJsonString(), "application/json"));
 
 app.MapPost("/api/User/Login", async (HttpRequest request) =>

@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using Branoro.Popups;
+using Localization;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The rules under the jobs that the example has no way to reach: checked on the scripts themselves.</summary>
+public class LibraryTests : IDisposable
+{
+    readonly System.Collections.Generic.List<string> logs = new System.Collections.Generic.List<string>();
+
+    public LibraryTests()
+    {
+        Engine.Reset();
+        Application.persistentDataPath = App.NewPhone();
+        Application.logMessageReceived += Logged;
+    }
+
+    void Logged(string text, string stack, LogType type) => logs.Add(type + ": " + text);
+
+    public void Dispose() => Application.logMessageReceived -= Logged;
+
+    [Fact]
+    public void ChangeLanguageTakesExactNamesAndIgnoresAnIndexPastTheEnd()
+    {
+        var changer = new GameObject("x").AddComponent<ChangeLanguageComponent>();
+        changer.ChangeLanguage("Russian");
+        Assert.Equal(LanguageSubset.Russian, CurrentLanguage.Language);
+        Assert.Throws<ArgumentException>(() => changer.ChangeLanguage("russian"));
+        Assert.Throws<ArgumentException>(() => changer.ChangeLanguage("Klingon"));
+        changer.ChangeLanguage(6);
+        Assert.Equal(LanguageSubset.Russian, CurrentLanguage.Language);
+        changer.ChangeLanguage(0);
+        Assert.Equal(LanguageSubset.English, CurrentLanguage.Language);
+    }
+
+    [Fact]
+    public void ParametersAreFilledAndABadFormatIsLoggedAndShownUnformatted()
+    {
+        var text = Example.Kit.Words("Hi {0}", "Hallo {1}");
+        Assert.Equal("Hi Ann", text.GetTranslatedString(LanguageSubset.English, "Ann"));
+        Assert.Equal("Hallo {1}", text.GetTranslatedString(LanguageSubset.German, "Ann"));
+        Assert.Contains(logs, l => l.StartsWith("Error: "));
+        Assert.Equal("Hi Ann", text.GetTranslatedString(LanguageSubset.French, "Ann"));
+    }
+
+    [Fact]
+    public void WithNoAlertHandlerAPopupIsDroppedWithAWarning()
+    {
+        ScriptableObject.CreateInstance<PopupsManager>().DisplayPopup("Hello");
+        Assert.Contains("Warning: No handler for alert popup", logs);
+    }
+
+    [Fact]
+    public void ANewerMessageReplacesTheOlder()
+    {
+        var go = new GameObject("Messages");
+        var ui = go.AddComponent<MessagesUI>();
+        ui.wrapper = new GameObject("Box");
+        ui.title = go.AddComponent<UnityEngine.UI.Text>();
+        ui.body = new GameObject("Body").AddComponent<UnityEngine.UI.Text>();
+        MessagesManager.OpenMessage("first", "One");
+        MessagesManager.OpenMessage("second", "Two");
+        Assert.Equal("Two", ui.title.text);
+        Assert.Equal("second", ui.body.text);
+        UnityEngine.Object.DestroyImmediate(go);
+    }
+
+    [Fact]
+    public void TheShippedCountriesListHoldsEveryIsoCountry()
+    {
+        var countries = CountriesJsonParser.CountriesList.countries;
+        Assert.Equal(249, countries.Count);
+        Assert.Contains(countries, c => c.code == "IT" && c.name == "Italy");
+    }
+}
