@@ -95,6 +95,35 @@ static class App
 }
 
 /// <summary>
+/// The app in this process, for paths that no user can reach: a fresh engine and phone, its logs
+/// collected, and optionally a scene of the example loaded against the given server.
+/// </summary>
+sealed class InApp : IDisposable
+{
+    public readonly System.Collections.Generic.List<string> Logs = new System.Collections.Generic.List<string>();
+
+    public InApp(string scene = null, string server = null)
+    {
+        UnityEngine.Engine.Reset();
+        UnityEngine.Application.persistentDataPath = App.NewPhone();
+        UnityEngine.Application.logMessageReceived += Log;
+        if (scene == null) return;
+        Example.Program.Options.Server = server;
+        Example.Scenes.Register();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+    }
+
+    void Log(string text, string stack, UnityEngine.LogType type) => Logs.Add(type + ": " + text);
+
+    public void Dispose()
+    {
+        UnityEngine.Application.logMessageReceived -= Log;
+        UnityEngine.CameraFeed.Clear();
+        UnityEngine.Engine.Reset();
+    }
+}
+
+/// <summary>
 /// The server stand-in on a free localhost port, with its own copies of the users and machines files.
 /// </summary>
 public sealed class Gate : IDisposable

@@ -51,19 +51,13 @@ public class ArTests : IClassFixture<Gate>
     [Fact]
     public void SendingWithTheServerDownShowsTheError()
     {
-        Example.Program.Options.Server = "https://localhost:1";
-        UnityEngine.Engine.Reset();
-        UnityEngine.Application.persistentDataPath = NewPhone();
-        try
+        using (new InApp("AR", "https://localhost:1"))
         {
-            Example.Scenes.Register();
-            UnityEngine.SceneManagement.SceneManager.LoadScene("AR");
             Example.Program.Do("click MarkerFound");
             Example.Program.Do("click Send");
             var screen = Example.Program.Screen();
             Assert.Contains("text Title \"Error\"", screen);
             Assert.Contains("text Body \"Cannot connect to destination host", screen);
         }
-        finally { UnityEngine.Engine.Reset(); }
     }
 }

@@ -8,18 +8,9 @@ using Xunit;
 /// <summary>The rules under the jobs that the example has no way to reach: checked on the scripts themselves.</summary>
 public class LibraryTests : IDisposable
 {
-    readonly System.Collections.Generic.List<string> logs = new System.Collections.Generic.List<string>();
+    readonly InApp app = new InApp();
 
-    public LibraryTests()
-    {
-        Engine.Reset();
-        Application.persistentDataPath = App.NewPhone();
-        Application.logMessageReceived += Logged;
-    }
-
-    void Logged(string text, string stack, LogType type) => logs.Add(type + ": " + text);
-
-    public void Dispose() => Application.logMessageReceived -= Logged;
+    public void Dispose() => app.Dispose();
 
     [Fact]
     public void ChangeLanguageTakesExactNamesAndIgnoresAnIndexPastTheEnd()
@@ -41,7 +32,7 @@ public class LibraryTests : IDisposable
         var text = Example.Kit.Words("Hi {0}", "Hallo {1}");
         Assert.Equal("Hi Ann", text.GetTranslatedString(LanguageSubset.English, "Ann"));
         Assert.Equal("Hallo {1}", text.GetTranslatedString(LanguageSubset.German, "Ann"));
-        Assert.Contains(logs, l => l.StartsWith("Error: "));
+        Assert.Contains(app.Logs, l => l.StartsWith("Error: "));
         Assert.Equal("Hi Ann", text.GetTranslatedString(LanguageSubset.French, "Ann"));
     }
 
@@ -49,7 +40,7 @@ public class LibraryTests : IDisposable
     public void WithNoAlertHandlerAPopupIsDroppedWithAWarning()
     {
         ScriptableObject.CreateInstance<PopupsManager>().DisplayPopup("Hello");
-        Assert.Contains("Warning: No handler for alert popup", logs);
+        Assert.Contains("Warning: No handler for alert popup", app.Logs);
     }
 
     [Fact]

@@ -60,24 +60,11 @@ public class LinksTests : IClassFixture<Gate>
     [Fact]
     public void WhenTheServerIsDownTheFailureIsLoggedAndNothingChanges()
     {
-        var logs = new System.Collections.Generic.List<string>();
-        UnityEngine.Application.LogCallback log = (text, stack, type) => logs.Add(type + ": " + text);
-        UnityEngine.Engine.Reset();
-        UnityEngine.Application.persistentDataPath = NewPhone();
-        UnityEngine.Application.logMessageReceived += log;
-        try
+        using (var app = new InApp("Links", "https://localhost:1"))
         {
-            Example.Program.Options.Server = "https://localhost:1";
-            Example.Scenes.Register();
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Links");
             UnityEngine.Engine.Run(1.5f);
-            Assert.Contains(logs, l => l.StartsWith("Warning: Cannot connect to destination host"));
+            Assert.Contains(app.Logs, l => l.StartsWith("Warning: Cannot connect to destination host"));
             Assert.Contains("button Gate \"Gate\" (disabled)", Example.Program.Screen());
-        }
-        finally
-        {
-            UnityEngine.Application.logMessageReceived -= log;
-            UnityEngine.Engine.Reset();
         }
     }
 

@@ -43,29 +43,15 @@ public class QrTests : IClassFixture<Gate>
     [Fact]
     public void ARefusedPostStillShowsTheCode()
     {
-        var logs = new List<string>();
-        Application.LogCallback log = (text, stack, type) => logs.Add(text);
-        Engine.Reset();
-        Application.persistentDataPath = NewPhone();
-        Application.logMessageReceived += log;
-        try
+        using (var app = new InApp("QRScan", gate.Url))
         {
-            Example.Program.Options.Server = gate.Url;
-            Example.Scenes.Register();
             ((StringVariable)Example.Kit.Assets["email"]).Value = "carla@example.com";
             ((StringVariable)Example.Kit.Assets["password"]).Value = "wrong";
-            UnityEngine.SceneManagement.SceneManager.LoadScene("QRScan");
             Example.QR.Show("DENIED-7");
             Engine.Run(1);
             Assert.Contains("input QRCode \"DENIED-7\"", Example.Program.Screen());
-            Assert.Contains("{\"Valid\":false,\"Error\":\"Wrong password\"}", logs);
+            Assert.Contains("Log: {\"Valid\":false,\"Error\":\"Wrong password\"}", app.Logs);
             Assert.DoesNotContain("DENIED-7", gate.Get("/api/QRCode/SendQRCode"));
-        }
-        finally
-        {
-            Application.logMessageReceived -= log;
-            CameraFeed.Clear();
-            Engine.Reset();
         }
     }
 
