@@ -100,7 +100,7 @@ namespace Example
                     break;
                 case "wait": Engine.Run(f(1)); break;
                 case "mouse":
-                    Input.mousePosition = new Vector3(f(1), f(2));
+                    Input.mousePosition = new Vector3(f(1), f(2), 0);
                     if (c.Count > 3) Input.SetMouseButton(0, a(3) == "down");
                     Engine.Step();
                     break;

@@ -19,7 +19,6 @@ namespace UnityEngine.Networking
     {
         internal byte[] data = new byte[0];
         public string text => Encoding.UTF8.GetString(data);
-        public byte[] bytes => data;
     }
 
     public class DownloadHandlerBuffer : DownloadHandler { }
@@ -27,7 +26,7 @@ namespace UnityEngine.Networking
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     /// <summary>Sends at once with the normal certificate checks and returns an operation that is already done.</summary>
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
@@ -82,7 +81,6 @@ namespace UnityEngine.Networking
             return new UnityWebRequestAsyncOperation { isDone = true, progress = 1 };
         }
 
-        public void Dispose() { }
     }
 }
 

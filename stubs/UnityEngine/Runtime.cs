@@ -29,7 +29,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "app-persistent-data");
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-        public static bool isPlaying => true;
 
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
@@ -127,8 +126,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Store(p => p[key] = value);
         public static void SetString(string key, string value) => Store(p => p[key] = value ?? string.Empty);
         public static void DeleteKey(string key) => Store(p => p.Remove(key));
-        public static void DeleteAll() => Store(p => p.RemoveAll());
-        public static void Save() { }
     }
 
     public class TextAsset : Object

@@ -57,8 +57,6 @@ namespace UnityEngine
             return parent == null ? local : parent.TransformVector(local);
         }
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
         public Vector3 position
         {
             get => parent == null ? localPosition : parent.TransformPoint(localPosition);
@@ -70,8 +68,6 @@ namespace UnityEngine
             get => parent == null ? localRotation : parent.rotation * localRotation;
             set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
         }
-
-        public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
@@ -93,14 +89,11 @@ namespace UnityEngine
             position = point + q * (position - point);
             rotation = q * rotation;
         }
-
-        public void Translate(Vector3 v) => position += v;
     }
 
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = value; }
         public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
 
         internal override void CopyFrom(Transform t)

@@ -28,8 +28,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string methodName, params object[] arguments) =>
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, arguments = arguments });
 
-        public int GetPersistentEventCount() => persistentCalls.Count;
-
         internal UnityEventBase CloneFor(Dictionary<object, object> map)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
@@ -75,8 +73,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] readonly List<UnityAction> runtime = new List<UnityAction>();
         public void AddListener(UnityAction call) => runtime.Add(call);
-        public void RemoveListener(UnityAction call) => runtime.Remove(call);
-        public void RemoveAllListeners() => runtime.Clear();
         public void Invoke()
         {
             InvokePersistent();
@@ -89,8 +85,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] readonly List<UnityAction<T0>> runtime = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => runtime.Remove(call);
-        public void RemoveAllListeners() => runtime.Clear();
         public void Invoke(T0 arg0)
         {
             InvokePersistent(arg0);
@@ -222,7 +216,6 @@ namespace UnityEngine.UI
 
         public void AddOptions(List<string> texts) => options.AddRange(texts.Select(t => new OptionData(t)));
         public void ClearOptions() => options.Clear();
-        public void RefreshShownValue() { }
     }
 
     public class ScrollRect : Behaviour
