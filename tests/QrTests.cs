@@ -91,8 +91,9 @@ public class PushTests
         var token = Regex.Match(first, "Device Token : ([0-9a-f]{32})").Groups[1].Value;
         Assert.NotEmpty(token);
         Assert.Contains("\"push_device_token\": \"" + token + "\"", Prefs(phone));
-        var later = Run(phone, "toggle Push");
+        var later = Run(phone, "inspect os; toggle Push");
         Assert.DoesNotContain("Device Token", later);
+        Assert.Contains("{\"value\":\"ios\"}", After(later, "inspect os"));
         Assert.DoesNotContain("push_device_token", Prefs(phone));
     }
 
