@@ -61,7 +61,7 @@ namespace Example
                 if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
                 Console.WriteLine("> " + line);
                 try { Run(Split(line)); }
-                catch (Exception e) { Console.WriteLine("! " + (e.InnerException ?? e).Message + Environment.GetEnvironmentVariable("EXAMPLE_TRACE") + (Environment.GetEnvironmentVariable("EXAMPLE_TRACE") != null ? e.ToString() : "")); continue; }
+                catch (Exception e) { Console.WriteLine("! " + (e.InnerException ?? e).Message); continue; }
                 Console.WriteLine(Screen());
             }
             return 0;

@@ -181,7 +181,6 @@ namespace UnityEngine
                     g.destroyed = true;
                 }
                 go.transform.parent?.children.Remove(go.transform);
-                objects.Remove(go);
                 foreach (var g in Tree(go).ToList()) objects.Remove(g);
             }
             else if (o is Transform t) DestroyNow(t.gameObject);
@@ -229,14 +228,6 @@ namespace UnityEngine
     {
         internal static Object Clone(Object original, Transform parent)
         {
-            if (original is ScriptableObject so)
-            {
-                var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
-                var soMap = new Dictionary<object, object>();
-                CopyFields(so, copy, soMap);
-                copy.name = so.name + "(Clone)";
-                return copy;
-            }
             var root = (original as Component)?.gameObject ?? (GameObject)original;
             var map = new Dictionary<object, object>();
             GameObject clone = null;
