@@ -28,6 +28,19 @@ public class UserTests : IClassFixture<Gate>
     }
 
     [Fact]
+    public void TheLoginAndTheLogoutOutliveAModule()
+    {
+        var output = Run(Login("carla@example.com", "secret1") + "click MenuButton; click Links; wait 2; click Back; wait 1; click MenuButton; "
+            + "click User; toggle RemoveData; click LogoutButton; click MenuButton; click Contacts; wait 1; click Back; wait 1; click MenuButton");
+        var steps = Steps(output);
+        var back = steps.Where(s => s.StartsWith("click MenuButton")).ToArray();
+        Assert.Contains("button Links \"Links\"\n", back[1]);
+        Assert.Contains("button User \"Logout\"", back[1]);
+        Assert.Contains("button Links \"Links\" (disabled)", back[3]);
+        Assert.Contains("button User \"Login\"", back[3]);
+    }
+
+    [Fact]
     public void ARefusedLoginShowsTheRefusalAndAnInvalidFormSendsNothing()
     {
         var wrong = Run(Login("carla@example.com", "wrong") + "click MenuButton");

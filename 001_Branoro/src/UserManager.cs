@@ -21,7 +21,24 @@ public class UserManager : MonoBehaviour
 
     public string url = "https://gate.example/api/User/";
 
-    public bool LoggedIn { get; private set; }
+    // Kept across scene loads, not across app restarts.
+    static bool loggedIn;
+    static string level;
+
+    public bool LoggedIn { get => loggedIn; private set => loggedIn = value; }
+
+    /// <summary>
+    /// A Main scene loaded again reports the logged-in user as a login does, once its listeners have started.
+    /// </summary>
+    IEnumerator Start()
+    {
+        yield return null;
+        if (LoggedIn)
+        {
+            StateChanged(level);
+            loggedInChanged.Raise();
+        }
+    }
 
     public void Login()
     {
@@ -60,7 +77,8 @@ public class UserManager : MonoBehaviour
         UserDTO user = JsonUtility.FromJson<UserDTO>(json);
         userData.UserDTO = user;
         LoggedIn = true;
-        StateChanged(user.Status);
+        level = user.Status;
+        StateChanged(level);
         loggedInChanged.Raise();
     }
 
