@@ -71,7 +71,7 @@ namespace Example
             var triangle = Thing("Triangle", root, new Vector3(0, 0, 4)).transform;
             Add<CompassTriangle>(triangle.gameObject, ("leftSlider", Thing("LeftSlider", triangle, Vector3.zero).transform), ("rightSlider", Thing("RightSlider", triangle, Vector3.zero).transform),
                 ("leftBranch", Thing("LeftBranch", triangle, Vector3.zero).transform), ("rightBranch", Thing("RightBranch", triangle, Vector3.zero).transform),
-                ("laserBox", Thing("LaserBox", triangle, Vector3.zero).transform));
+                ("laserBox", Thing("LaserBox", triangle, Vector3.zero).transform), ("branchConnectionPoint", Thing("BranchConnectionPoint", triangle, new Vector3(0, 0, -1.2f)).transform));
 
             var handle = Thing("Handle", root, new Vector3(2, 0, 0));
             handle.AddComponent<Test1>();

@@ -29,7 +29,7 @@ namespace Example
 
         public static void Register()
         {
-            popups = Asset<PopupsManager>("PopupsManager");
+            popups = Asset<PopupsManager>("PopupsManager", ("testPopupData", Asset<PopupDataAsset>("TestPopup", ("popupData", new PopupData("Alerts work")))));
             countryIndex = Asset<IntegerVariable>("CurrentCountryIndex");
             countriesAsset = Asset<CountriesAsset>("Countries", ("currentCountryIndex", countryIndex));
             JsonUtility.FromJsonOverwrite(Data("countries.json"), countriesAsset);
@@ -85,6 +85,8 @@ namespace Example
                 var ripple = Thing("Ripple", transition.transform, Vector3.zero).AddComponent<Animator>();
                 Add<SceneTransition>(transition, ("ripple", ripple), ("enlargingAnimation", new AnimationClip { name = "enlarge", length = 0.5f }));
             }
+            var sceneTransition = Object.FindObjectOfType<SceneTransition>();
+            Add<TestRipple>(Obj("TestRipple"), ("ripple", sceneTransition.ripple), ("enlargingAnimation", sceneTransition.enlargingAnimation));
             var canvas = Obj("Canvas");
 
             var language = Dropdown(canvas, "Language");

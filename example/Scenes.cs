@@ -126,7 +126,7 @@ namespace Example
         static void QRScan()
         {
             var canvas = Obj("Canvas");
-            SceneButton(canvas, "Back", "OPS");
+            Button(canvas, "Back", "Back", Object.FindObjectOfType<SceneTransition>(), new object[] { "LoadScene", callerScene });
             var preview = Obj("Preview", canvas);
             var qrImage = Add<QRImage>(preview, ("image", preview.AddComponent<RawImage>()), ("rectTransform", preview.transform));
             var result = Obj("Result", canvas, false);

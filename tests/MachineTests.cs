@@ -53,7 +53,7 @@ public class MachineTests
     [Fact]
     public void TheLinkageHelpersPlaceTheirParts()
     {
-        var steps = Steps(Run(NewPhone(), ToMachine + "drag Handle 540 600 700 600; wait 1; menu Calc ccc; menu Calc ccc; menu Guards RemoveAllCollidersInChildren"));
+        var steps = Steps(Run(NewPhone(), ToMachine + "drag Handle 540 600 700 600; wait 1; menu Calc ccc; menu Calc ccc; menu Guards RemoveAllCollidersInChildren; menu Triangle CalculateBranchLenght()"));
         var start = steps[4];
         Near(-0.715f, Number(Line(start, "CompassLeft"), 0));
         Near(0.715f, Number(Line(start, "CompassRight"), 0));
@@ -69,6 +69,7 @@ public class MachineTests
         Assert.Contains(" collider", Line(steps[8], "GuardLeft"));
         Assert.DoesNotContain("collider", Line(steps[9], "GuardLeft"));
         Assert.DoesNotContain("collider", Line(steps[9], "GuardRight"));
+        Near(4 - 1.1906f - 0.28348f, Number(Line(steps[10], "LaserBox"), 2));
     }
 
     [Fact]

@@ -58,6 +58,15 @@ public class MainTests
     }
 
     [Fact]
+    public void TheEditorChecksShowTheTestAlertAndRippleWhereTheMouseGoesDown()
+    {
+        var output = Run(NewPhone(), "menu PopupsManager \"TestAlert()\"; mouse 300 400 down; mouse 300 400 up; wait 1");
+        Assert.Contains("text Body \"Alerts work\"", After(output, "menu PopupsManager \"TestAlert()\""));
+        Assert.Contains("Ripple at (300.00, 400.00, 0.00) rot (0.00, 0.00, 0.00) scale (1.00, 1.00, 1.00) animator enlarge", After(output, "mouse 300 400 down"));
+        Assert.DoesNotContain("enlarge", After(output, "wait 1"));
+    }
+
+    [Fact]
     public void DebugAndFirstLaunchObjectsFollowTheirSettingsAndStartupFiresOnce()
     {
         var debug = Run(NewPhone(), "wait 1");
