@@ -79,13 +79,13 @@ namespace Example
 
         static void MainScene()
         {
-            if (!Object.FindObjectOfType<SceneTransition>())
+            var sceneTransition = Object.FindObjectOfType<SceneTransition>();
+            if (!sceneTransition)
             {
                 var transition = Obj("SceneTransition");
                 var ripple = Thing("Ripple", transition.transform, Vector3.zero).AddComponent<Animator>();
-                Add<SceneTransition>(transition, ("ripple", ripple), ("enlargingAnimation", new AnimationClip { name = "enlarge", length = 0.5f }));
+                sceneTransition = Add<SceneTransition>(transition, ("ripple", ripple), ("enlargingAnimation", new AnimationClip { name = "enlarge", length = 0.5f }));
             }
-            var sceneTransition = Object.FindObjectOfType<SceneTransition>();
             Add<TestRipple>(Obj("TestRipple"), ("ripple", sceneTransition.ripple), ("enlargingAnimation", sceneTransition.enlargingAnimation));
             var canvas = Obj("Canvas");
 
