@@ -64,6 +64,8 @@ namespace Example
                 catch (Exception e) { Console.WriteLine("! " + (e.InnerException ?? e).Message); continue; }
                 Console.WriteLine(Screen());
             }
+            // The app ends: its objects are destroyed, as the engine does when an app quits.
+            Engine.Reset();
             return 0;
         }
 

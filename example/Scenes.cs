@@ -143,6 +143,7 @@ namespace Example
             var qrCam = Add<qrCam>(readers, ("scanAgainButton", Button(camUi, "CamScanAgain", "Scan again")), ("UI", camUi), ("debugOn", true), ("debugResultText", Output("QRCam")));
             Button(readers, "OpenScanner", "Open scanner", qrCam, new object[] { "OpenScanner", true });
             Button(camUi, "CloseScanner", "Close scanner", qrCam, "CloseScanner");
+            Button(camUi, "CancelScan", "Cancel", qrCam, "CancelQRREading");
             var detection = Add<QRDetection>(readers, ("OnQrReady", new StringUnityEvent()));
             Wire(detection.OnQrReady, Output("Detection"), "set_text");
             Button(readers, "Detect", "Detect", detection, "StartScanning");

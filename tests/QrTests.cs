@@ -56,27 +56,41 @@ public class QrTests : IClassFixture<Gate>
     }
 
     [Fact]
-    public void EachReaderReportsTheShownCodeOnceAndKeepsTryingWithoutOne()
+    public void EachReaderReportsTheShownCodeOnceAndKeepsTryingWithoutOneAlsoAfterACancel()
     {
-        var output = Run(NewPhone(), ToScanner + "click OpenScanner; click Detect; click VuforiaScan; click WebCamScan; wait 2; camera READER-1; wait 2", "--server", gate.Url);
+        var output = Run(NewPhone(), ToScanner + "click OpenScanner; click CancelScan; click OpenScanner; click Detect; click VuforiaScan; click WebCamScan; wait 2; camera READER-1; wait 2", "--server", gate.Url);
         var steps = Steps(output);
         foreach (var reader in new[] { "QRCam", "Detection", "Vuforia", "Scanner" })
         {
-            Assert.Contains("text " + reader + "Result \"\"", steps[14]);
-            Assert.Contains("text " + reader + "Result \"READER-1\"", steps[16]);
+            Assert.Contains("text " + reader + "Result \"\"", steps[16]);
+            Assert.Contains("text " + reader + "Result \"READER-1\"", steps[18]);
         }
         Assert.Equal(2, Regex.Matches(output, "log: QR: READER-1").Count);
         Assert.Equal(2, Regex.Matches(output, "log: DECODED TEXT FROM QR: READER-1").Count);
     }
 
     [Fact]
-    public void LeavingTheScannerSceneReleasesTheCameraBeforeTheNextSceneLoads()
+    public void TheWebCamPreviewTakesTheCameraAspectOnceTheFeedHasItsSize()
     {
-        var steps = Steps(Run(NewPhone(), ToScanner + "click Back; wait 0.45; wait 1", "--server", gate.Url));
-        Assert.Contains("[QRScan]", steps[10]);
-        Assert.Contains("log: QR Scanner is now released", steps[11]);
+        using (new InApp("QRScan", gate.Url))
+        {
+            Example.Program.Do("click WebCamScan");
+            CameraFeed.Show(new Color32[64 * 36], 64, 36);
+            Engine.Run(1.1f);
+            Assert.Equal(56.25f, ((RectTransform)Example.Program.Find("WebCam").transform).sizeDelta.y);
+        }
+    }
+
+    [Fact]
+    public void LeavingTheScannerSceneReleasesTheCameraAndEndsTheDetectionWorkerBeforeTheNextSceneLoads()
+    {
+        var app = new Session(NewPhone(), "--server", gate.Url);
+        app.Send(ToScanner + "click Detect; click Back; wait 0.45; wait 1");
+        var steps = Steps(app.Finish());
         Assert.Contains("[QRScan]", steps[11]);
-        Assert.Contains("[OPS]", steps[12]);
+        Assert.Contains("log: QR Scanner is now released", steps[12]);
+        Assert.Contains("[QRScan]", steps[12]);
+        Assert.Contains("[OPS]", steps[13]);
     }
 }
 

@@ -58,7 +58,7 @@ public class qrCam : MonoBehaviour
     public void EnableQRDecoding()
     {
         scanAgainButton.interactable = false;
-        // Blocks a second start while a scan runs; StopQR resets it.
+        // Blocks a second start while a scan runs; CancelQRREading resets it.
         if (enabledOnce)
         {
             return;
@@ -87,6 +87,7 @@ public class qrCam : MonoBehaviour
         enabledDecoding = false;
         c = null;
         scanAgainButton.interactable = true;
+        enabledOnce = false;
         CloseScanner();
     }
 

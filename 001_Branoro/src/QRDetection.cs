@@ -37,10 +37,11 @@ public class QRDetection : MonoBehaviour
         {
             qrThread.Abort();
         }
-        qrThread = new Thread(DecodeQR);
-        qrThread.Start();
+        // Set before the worker starts, so its loop does not end at once.
         enablerFromOtherthread = true;
         enabledDecoding = true;
+        qrThread = new Thread(DecodeQR);
+        qrThread.Start();
     }
 
     void Update()
@@ -99,6 +100,14 @@ public class QRDetection : MonoBehaviour
         enabledDecoding = false;
         c = null;
 
+    }
+
+    /// <summary>
+    /// Ends the worker's loop, so it does not outlive the scanner.
+    /// </summary>
+    void OnDestroy()
+    {
+        CancelQRREading();
     }
 
     private void GetCameraImage()

@@ -27,9 +27,6 @@ public class QRScanner : MonoBehaviour
             camImage.texture = camTexture;
             camImage.material.mainTexture = camTexture;
             camTexture.Play();
-            // Keeps the width and sets the height to the camera aspect, e.g. width 400 with a
-            // 1280x720 feed gives 225.
-            rt.sizeDelta = new Vector2(rt.sizeDelta.x, rt.sizeDelta.x * camTexture.height / camTexture.width);
             scanning = true;
             InvokeRepeating("ScanWithTimeInterval", 1f, 1f);
         }
@@ -49,6 +46,10 @@ public class QRScanner : MonoBehaviour
     {
         try
         {
+            // Keeps the width and sets the height to the camera aspect, once the feed has its real
+            // size: e.g. width 400 with a 1280x720 feed gives 225.
+            RectTransform rt = camImage.GetComponent<RectTransform>();
+            rt.sizeDelta = new Vector2(rt.sizeDelta.x, rt.sizeDelta.x * camTexture.height / camTexture.width);
             IBarcodeReader barCodeReader = new BarcodeReader();
             // decode the current frame
             var result = barCodeReader.Decode(camTexture.GetPixels32(), camTexture.width, camTexture.height);
