@@ -27,6 +27,20 @@ public class LibraryTests : IDisposable
     }
 
     [Fact]
+    public void ALabelWithoutAStringKeepsItsTextAndTheOthersStillFollowTheLanguage()
+    {
+        var blank = new GameObject("blank").AddComponent<TranslatableUiText>();
+        blank.GetComponent<UnityEngine.UI.Text>().text = "kept";
+        blank.Translatable = null;
+        var label = new GameObject("label").AddComponent<TranslatableUiText>();
+        label.Translatable = Example.Kit.Words("Hello", "Hallo");
+        CurrentLanguage.Language = LanguageSubset.German;
+        Assert.Equal("kept", blank.GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("Hallo", label.GetComponent<UnityEngine.UI.Text>().text);
+        CurrentLanguage.Language = LanguageSubset.English;
+    }
+
+    [Fact]
     public void ParametersAreFilledAndABadFormatIsLoggedAndShownUnformatted()
     {
         var text = Example.Kit.Words("Hi {0}", "Hallo {1}");
@@ -37,9 +51,27 @@ public class LibraryTests : IDisposable
     }
 
     [Fact]
-    public void WithNoAlertHandlerAPopupIsDroppedWithAWarning()
+    public void AnAlertGoesToTheLastEnabledHandlerEvenWhenAnEarlierOneLeavesAndWithoutOneIsDroppedWithAWarning()
     {
-        ScriptableObject.CreateInstance<PopupsManager>().DisplayPopup("Hello");
+        var manager = ScriptableObject.CreateInstance<PopupsManager>();
+        var shown = new System.Collections.Generic.List<string>();
+        GameObject Handler(string name)
+        {
+            var go = Example.Kit.Obj(name, (Transform)null, false);
+            var onDisplay = new PopupDataEvent();
+            onDisplay.AddListener(data => shown.Add(name + ": " + data.bodyMessage));
+            Example.Kit.Add<PopupHandler>(go, ("manager", manager), ("onDisplay", onDisplay));
+            go.SetActive(true);
+            return go;
+        }
+        var earlier = Handler("earlier");
+        var later = Handler("later");
+        earlier.SetActive(false);
+        manager.DisplayPopup("Hello");
+        Assert.Equal(new[] { "later: Hello" }, shown);
+        later.SetActive(false);
+        manager.DisplayPopup("Again");
+        Assert.Single(shown);
         Assert.Contains("Warning: No handler for alert popup", app.Logs);
     }
 

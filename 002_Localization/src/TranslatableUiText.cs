@@ -52,8 +52,10 @@ namespace Localization
 
         private void CurrentLanguage_Changed(LanguageSubset language)
         {
-            // Unlike Translate, this has no null check and throws if translatable is null.
-            TextComponent.text = translatable.GetTranslatedString(language);
+            if (translatable != null)
+            {
+                TextComponent.text = translatable.GetTranslatedString(language);
+            }
         }
 
         public void Translate()

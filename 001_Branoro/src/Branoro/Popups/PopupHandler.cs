@@ -33,8 +33,8 @@ namespace Branoro.Popups
         }
 
         /// <summary>
-        /// Disabling any Alert handler clears the manager's slot, even if another one registered
-        /// after it.
+        /// Disabling the registered Alert handler clears the manager's slot; an earlier one leaves
+        /// it as it is.
         /// </summary>
         private void OnDisable()
         {

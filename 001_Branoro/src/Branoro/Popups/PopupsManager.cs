@@ -35,14 +35,15 @@ namespace Branoro.Popups
         }
 
         /// <summary>
-        /// Clears the Alert slot whichever Alert handler is leaving.
+        /// Clears the Alert slot only when the registered Alert handler is the one leaving.
         /// </summary>
         public void UntegisterPopupHandler(PopupHandler popupHandler)
         {
             switch (popupHandler.type)
             {
                 case PopupType.Alert:
-                    alertHandler = null;
+                    if (alertHandler == popupHandler)
+                        alertHandler = null;
                     break;
                 case PopupType.Dialog:
                     break;
