@@ -73,6 +73,17 @@ public class MachineTests
     }
 
     [Fact]
+    public void TheRubberFitsItsRestLengthAlsoWhenTurned()
+    {
+        using (new InApp("Machine"))
+        {
+            Example.Program.Find("Rubber").transform.rotation = UnityEngine.Quaternion.Euler(0, 180, 0);
+            Example.Program.Do("menu Rubber Init");
+            Near(2f, Example.Program.Find("Center").transform.localScale.x);
+        }
+    }
+
+    [Fact]
     public void DraggingOrbitsAboveTheGroundAndZoomStopsAtItsLimitsAndBeforeTheGlass()
     {
         var steps = Steps(Run(NewPhone(), ToMachine + "scroll 5; scroll 1; scroll 1; scroll -100; mouse 500 900 down; mouse 500 900 down; mouse 560 900 down; mouse 560 930 down; mouse 560 930 up"));
@@ -87,14 +98,14 @@ public class MachineTests
     }
 
     [Fact]
-    public void TheMapFitsTheViewportAndAPinchZoomsBetweenTheFitAndTwo()
+    public void TheMapCoversTheViewportAndAPinchZoomsBetweenTheCoverAndTwo()
     {
         var steps = Steps(Run(NewPhone(), "click MenuButton; click Map; wait 1; wait 0.1; touch 400 900 -50 0 700 900 50 0; touch -1000 900 -1000 0 2000 900 1000 0; touch 500 900 2000 0 600 900 -2000 0; touch"));
-        Near(0.26f, Number(Line(steps[4], "Map"), 6));
-        Near(0.36f, Number(Line(steps[5], "Map"), 6));
+        Near(0.93f, Number(Line(steps[4], "Map"), 6));
+        Near(1.03f, Number(Line(steps[5], "Map"), 6));
         Assert.Contains("text ZoomState \"zooming\"", steps[5]);
         Near(2f, Number(Line(steps[6], "Map"), 6));
-        Near(0.27f, Number(Line(steps[7], "Map"), 6));
+        Near(0.96f, Number(Line(steps[7], "Map"), 6));
         Assert.Contains("text ZoomState \"idle\"", steps[8]);
     }
 }

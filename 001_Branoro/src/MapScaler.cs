@@ -31,7 +31,7 @@ public class MapScaler : MonoBehaviour {
 
 		// Fits the map by the axis that fills the viewport first, so the whole map is covered: for
 		// a 2:1 map in a 1:1 viewport it scales by height.
-		if(mapAspect < viewportAspect) {
+		if(mapAspect > viewportAspect) {
 			scaleFactor = viewport.rect.height/ map.rect.height;
 		} else {
 			scaleFactor = viewport.rect.width / map.rect.width;

@@ -53,7 +53,8 @@ public class ScalableRubber : MonoBehaviour
             bounds.Encapsulate(childRenderer.bounds);
         }
 
-         Vector3 sizeInScale = transform.TransformVector(bounds.size);
+        // The bounds are already in world space, with the transform's scale in them.
+        Vector3 sizeInScale = bounds.size;
 
         // The size x is used as the child's rest width to fit its length to the rest distance.
         float radii = sizeInScale.x;
