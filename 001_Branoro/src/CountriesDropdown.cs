@@ -96,8 +96,8 @@ public class CountriesDropdown : MonoBehaviour
 
             if (text.Substring(0,keyword.Length).ToLower() == keyword.ToLower())
             {
-                SaveCountryChoice(i);
-                SetDropdownIndex();
+                // The change event saves the choice, once.
+                dropdown.value = i;
                 break;
             }
         }

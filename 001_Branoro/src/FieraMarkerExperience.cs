@@ -101,5 +101,6 @@ public class FieraMarkerExperience : MonoBehaviour
         }
         else
             MessagesManager.OpenMessage(new MessageBody() { title = "Success", message = "Marker " + name + " has been sent" });
+        www.Dispose();
     }
 }

@@ -70,6 +70,7 @@ public class LinksManager : MonoBehaviour
         {
             Debug.LogWarning(www.error);
         }
+        www.Dispose();
     }
 
     public void Close()

@@ -60,6 +60,7 @@ public class OPSController : MonoBehaviour
         {
             Debug.LogError(e.Message);
         }
+        www.Dispose();
         
         // Shows the scanned code whether the request succeeded or failed.
         qrID.text = qrResult.Value;

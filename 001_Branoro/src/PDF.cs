@@ -49,6 +49,8 @@ public class MarketingLanguage : MonoBehaviour
         languageDropdown.AddOptions(brochureNames);
 
         languageDropdown.onValueChanged.AddListener(OnBroscureLanguageChanged);
+        // Setting the value it already has fires no change, so the start value is shown here.
+        OnBroscureLanguageChanged(languageDropdown.value);
         int index = GetBroscureIndexByLanguage(Localization.CurrentLanguage.Language);
         // Index 0 means the app language has no brochure of its own, so the country's system
         // language decides instead.

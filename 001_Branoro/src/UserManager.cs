@@ -94,6 +94,7 @@ public class UserManager : MonoBehaviour
         {
             Debug.LogWarning(www.error);
             popupsManager.DisplayPopup(www.error);
+            www.Dispose();
             yield break;
         }
         try
@@ -105,5 +106,6 @@ public class UserManager : MonoBehaviour
             Debug.LogError(e.Message);
             popupsManager.DisplayPopup(e.Message);
         }
+        www.Dispose();
     }
 }

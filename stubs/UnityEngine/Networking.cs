@@ -26,7 +26,7 @@ namespace UnityEngine.Networking
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     /// <summary>Sends at once with the normal certificate checks and returns an operation that is already done.</summary>
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
@@ -81,6 +81,8 @@ namespace UnityEngine.Networking
             return new UnityWebRequestAsyncOperation { isDone = true, progress = 1 };
         }
 
+        /// <summary>Releases the handlers and their buffers; the request is not to be read after it.</summary>
+        public void Dispose() { uploadHandler = null; downloadHandler = null; }
     }
 }
 

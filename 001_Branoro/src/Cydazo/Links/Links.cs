@@ -175,6 +175,7 @@ namespace Cydazo.Links
             {
                 Debug.LogWarning(www.error);
             }
+            www.Dispose();
         }        
     }
 }
