@@ -98,6 +98,19 @@ public class MachineTests
     }
 
     [Fact]
+    public void ZoomLimitsAreMeasuredFromTheFocalPointWhereverItStands()
+    {
+        using (new InApp("Machine"))
+        {
+            Example.Program.Find("FocalPoint").transform.position = new UnityEngine.Vector3(0, 1, 50);
+            var camera = Example.Program.Find("Camera").transform;
+            camera.position = new UnityEngine.Vector3(0, 1, 45);
+            Example.Program.Do("scroll 1");
+            Near(45.5f, camera.position.z);
+        }
+    }
+
+    [Fact]
     public void TheMapCoversTheViewportAndAPinchZoomsBetweenTheCoverAndTwo()
     {
         var steps = Steps(Run(NewPhone(), "click MenuButton; click Map; wait 1; wait 0.1; touch 400 900 -50 0 700 900 50 0; touch -1000 900 -1000 0 2000 900 1000 0; touch 500 900 2000 0 600 900 -2000 0; touch"));

@@ -99,6 +99,7 @@ public class QRDetection : MonoBehaviour
     {
         enabledDecoding = false;
         c = null;
+        enabledOnce = false;
 
     }
 
