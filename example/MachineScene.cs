@@ -22,7 +22,7 @@ namespace Example
             var cameraObject = Thing("Camera", root, new Vector3(0, 1, -5));
             cameraObject.transform.LookAt(focal.transform);
             cameraObject.AddComponent<Camera>();
-            Add<TTT>(cameraObject, ("player", focal.transform));
+            Add<OrbitCamera>(cameraObject, ("player", focal.transform));
             Box("Glass", root, new Vector3(0, 1, -2), new Vector3(1, 1, 0.1f));
             Box("DragPlane", root, Vector3.zero, new Vector3(20, 0.01f, 20), 1);
 
@@ -67,21 +67,21 @@ namespace Example
             Button(actions, "StopDemo", "Stop demo", demoMachine, "DisableCycling");
 
             var compass = Thing("Compass", root, new Vector3(0, 0, 2)).transform;
-            Add<ComapssMachine>(compass.gameObject, ("leftSlider", Thing("CompassLeft", compass, Vector3.zero).transform), ("rightSlider", Thing("CompassRight", compass, Vector3.zero).transform));
+            Add<CompassMachine>(compass.gameObject, ("leftSlider", Thing("CompassLeft", compass, Vector3.zero).transform), ("rightSlider", Thing("CompassRight", compass, Vector3.zero).transform));
             var triangle = Thing("Triangle", root, new Vector3(0, 0, 4)).transform;
             Add<CompassTriangle>(triangle.gameObject, ("leftSlider", Thing("LeftSlider", triangle, Vector3.zero).transform), ("rightSlider", Thing("RightSlider", triangle, Vector3.zero).transform),
                 ("leftBranch", Thing("LeftBranch", triangle, Vector3.zero).transform), ("rightBranch", Thing("RightBranch", triangle, Vector3.zero).transform),
                 ("laserBox", Thing("LaserBox", triangle, Vector3.zero).transform), ("branchConnectionPoint", Thing("BranchConnectionPoint", triangle, new Vector3(0, 0, -1.2f)).transform));
 
             var handle = Thing("Handle", root, new Vector3(2, 0, 0));
-            handle.AddComponent<Test1>();
+            handle.AddComponent<DragOnPlane>();
             var rubber = Thing("Rubber", root, new Vector3(0, 0, 0));
             Thing("Center", rubber.transform, Vector3.zero, true);
             Add<ScalableRubber>(rubber, ("referense", handle.transform));
             Thing("Belt", root, new Vector3(0, -1, 0), true).AddComponent<UvScroll>();
 
             var calc = Thing("Calc", root, Vector3.zero);
-            Add<CalcXXX>(calc, ("reference", Thing("Reference", calc.transform, new Vector3(1, 0, 0)).transform),
+            Add<MarkerOffsetShifter>(calc, ("reference", Thing("Reference", calc.transform, new Vector3(1, 0, 0)).transform),
                 ("marker", Thing("Marker", calc.transform, Vector3.zero).transform), ("b3", Thing("B3", calc.transform, Vector3.zero).transform));
             var guards = Thing("Guards", root, new Vector3(0, 3, 0));
             guards.AddComponent<RemoveAllCollidersInChildren>();

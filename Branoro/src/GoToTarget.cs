@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Has no behaviour; TTT only holds a reference to it.
+/// Has no behaviour; OrbitCamera only holds a reference to it.
 /// </summary>
 public class GoToTarget : MonoBehaviour
 {

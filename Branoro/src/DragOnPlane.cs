@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public class Test1 : MonoBehaviour, IDragHandler, IBeginDragHandler
+public class DragOnPlane : MonoBehaviour, IDragHandler, IBeginDragHandler
 {
 
     private Vector3 offset;

@@ -3,13 +3,13 @@ using UnityEngine;
 /// <summary>
 /// Editor helper: shifts b3 by the offset from marker to reference.
 /// </summary>
-public class CalcXXX : MonoBehaviour
+public class MarkerOffsetShifter : MonoBehaviour
 {
     public Transform reference;
     public Transform marker;
     public Transform b3;
     [ContextMenu ("ccc")]
-    private void CCC()
+    private void ShiftByMarkerOffset()
     {
         Vector3 relativeDistance = reference.position - marker.position;
         

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Orbit and zoom camera that moves around the focal point in player, using pinch or mouse wheel to
 /// zoom and drag to orbit.
 /// </summary>
-public class TTT : MonoBehaviour
+public class OrbitCamera : MonoBehaviour
 {
     public GoToTarget goToTarget;
 

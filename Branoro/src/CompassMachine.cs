@@ -4,7 +4,7 @@ using UnityEngine;
 /// Runs in edit mode too, so the sliders follow distance while editing in the inspector.
 /// </summary>
 [ExecuteInEditMode]
-public class ComapssMachine : MonoBehaviour
+public class CompassMachine : MonoBehaviour
 {
     [SerializeField]
     [Range(1.1f,2.2f)]
@@ -27,7 +27,7 @@ public class ComapssMachine : MonoBehaviour
 
 
     [ContextMenu("sss")]
-    private void sss()
+    private void CalculateDistance()
     {
         // Measures in world space while Update writes local positions, so a scaled parent makes
         // the two disagree.
