@@ -78,31 +78,31 @@ public class ARTweakControlPanel : MonoBehaviour
         {
             // Scaled by deltaTime so the speed is per second, not per frame; 0.05 means 5 cm per
             // second at first.
-            float delay = initialMoveSpeed * Time.deltaTime;
+            float step = initialMoveSpeed * Time.deltaTime;
 
             float timeDiff = Time.time - startTime;
             if (timeDiff > 3)
-                delay *= 10;
+                step *= 10;
             else if (timeDiff > 1)
-                delay *= 4;
+                step *= 4;
 
-            currentMarker.CurrentXP.augmentation.localPosition += moveDirection * delay;
+            currentMarker.CurrentXP.augmentation.localPosition += moveDirection * step;
             pos.text = "Position: " + currentMarker.CurrentXP.AugmentationLocalPosition;
         }
 
         if (scaling)
         {
-            float delay = initialScalingSpeed * Time.deltaTime;
+            float step = initialScalingSpeed * Time.deltaTime;
 
             float timeDiff = Time.time - startTime;
             if (timeDiff > 3)
-                delay *= 10;
+                step *= 10;
             else if (timeDiff > 1)
-                delay *= 4;
+                step *= 4;
 
             // Uniform scaling; holding the shrink button long enough can push the scale to zero or
             // below.
-            currentMarker.CurrentXP.augmentation.localScale += Vector3.one * scaleDirection * delay;
+            currentMarker.CurrentXP.augmentation.localScale += Vector3.one * scaleDirection * step;
             scale.text = "Scale: " + currentMarker.CurrentXP.AugmentationLocalScale;
             bounds.text = "Size: " + currentMarker.CurrentXP.AugmentationBoundingBox;
         }

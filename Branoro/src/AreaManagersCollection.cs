@@ -77,8 +77,8 @@ public class AreaManagersCollection : ScriptableObject
         foreach (AreaManager manager in managers)
         {
             // Only the whole string is trimmed; spaces after commas stay in each name.
-            string rawCountriesTrimed = manager.rawCountries.Trim();
-            string[] rawCountriesArray = rawCountriesTrimed.Split(',');
+            string rawCountriesTrimmed = manager.rawCountries.Trim();
+            string[] rawCountriesArray = rawCountriesTrimmed.Split(',');
             manager.countriesNumber = rawCountriesArray.Length;
             manager.countryCodes.Clear(); 
 

@@ -17,7 +17,7 @@ public class BendedPart : MonoBehaviour
     private Quaternion bendedRotation;
      
     [ContextMenu("Set Initial Rotation")]
-    private void SetinitialRotation()
+    private void SetInitialRotation()
     {
         // Stores the world rotation; the animation writes world rotation, so parent movement after
         // capture changes the result.

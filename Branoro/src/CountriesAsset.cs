@@ -32,7 +32,7 @@ public class CountriesAsset : ScriptableObject
     /// Builds a new sorted list on every access, so callers may reorder or edit it without touching
     /// countries.
     /// </summary>
-    public List<CountryEntryLocalized> CoutriesOrderedCopy => new List<CountryEntryLocalized>(countries.OrderBy(c => c.countryName.Value));
+    public List<CountryEntryLocalized> CountriesOrderedCopy => new List<CountryEntryLocalized>(countries.OrderBy(c => c.countryName.Value));
     /// <summary>
     /// currentCountryIndex must lie within countries, or this throws.
     /// </summary>
@@ -90,11 +90,11 @@ public class CountriesAsset : ScriptableObject
     [ContextMenu("SerializeToJSON()")]
     private void SerializeToJSON()
     {
-        var transfferrable = new CountriesJsonTransferrable()
+        var transferrable = new CountriesJsonTransferrable()
         {
             countries = countries
         };
-        var json = JsonUtility.ToJson(transfferrable);
+        var json = JsonUtility.ToJson(transferrable);
         // Overwrites countries.json in the persistent data folder on every run.
         File.WriteAllText(Path.Combine(Application.persistentDataPath, "countries.json"), json);
     }
@@ -118,10 +118,10 @@ public struct LangCodesLegend
     public string langName;
     public int langCode;
 
-    public LangCodesLegend(string _l,int _c)
+    public LangCodesLegend(string name, int code)
     {
-        langName = _l;
-        langCode = _c;
+        langName = name;
+        langCode = code;
     }
 }
 

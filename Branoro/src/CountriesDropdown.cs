@@ -32,7 +32,7 @@ public class CountriesDropdown : MonoBehaviour
         dropdown.options.Clear();
         // The list is rebuilt on each call, so indices into it stay valid only until the next
         // rebuild.
-        countries = countriesAsset.CoutriesOrderedCopy;
+        countries = countriesAsset.CountriesOrderedCopy;
         dropdown.AddOptions(countries.Select(c => c.countryName.Value).ToList());
         SetDropdownIndex();
     }

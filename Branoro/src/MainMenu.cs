@@ -25,9 +25,9 @@ public class MainMenu : MonoBehaviour
     /// Only the level "c" unlocks all modules; any other value, null included, gives partial
     /// access.
     /// </summary>
-    private void UserManager_StateChanged(string permissionLebel)
+    private void UserManager_StateChanged(string permissionLevel)
     {
-        if (permissionLebel == "c")
+        if (permissionLevel == "c")
         {
             SetCompletePermission();
         }

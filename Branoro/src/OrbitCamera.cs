@@ -102,8 +102,8 @@ public class OrbitCamera : MonoBehaviour
         var magnitude = vec.magnitude;
         // Step is proportional to the current distance, so zoom speed feels constant: at distance
         // 5 with delta 10 and zoomSpeed 0.01 it moves 0.5 units.
-        Vector3 castvec = vec.normalized * delta * zoomSpeed * magnitude;
-        Vector3 newPos = transform.position + castvec;
+        Vector3 zoomStep = vec.normalized * delta * zoomSpeed * magnitude;
+        Vector3 newPos = transform.position + zoomStep;
         var camToFocalMagnitude = (newPos - player.position).magnitude;
         if (camToFocalMagnitude > minZoom && camToFocalMagnitude < maxZoom)
         {
@@ -118,7 +118,7 @@ public class OrbitCamera : MonoBehaviour
                     return;
                 }
 
-            transform.position += castvec;
+            transform.position += zoomStep;
         }
     }
 
@@ -149,7 +149,7 @@ public class OrbitCamera : MonoBehaviour
         }
     }
 
-    void OrbitAroundAvoidObsatcles(Vector2 delta)
+    void OrbitAroundAvoidObstacles(Vector2 delta)
     {
         float angleX = (delta.x) * speed;
         if (delta.x != 0)

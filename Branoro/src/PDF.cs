@@ -48,10 +48,10 @@ public class MarketingLanguage : MonoBehaviour
         // Options are appended, so the dropdown must start empty or the indexes shift.
         languageDropdown.AddOptions(brochureNames);
 
-        languageDropdown.onValueChanged.AddListener(OnBroscureLanguageChanged);
+        languageDropdown.onValueChanged.AddListener(OnBrochureLanguageChanged);
         // Setting the value it already has fires no change, so the start value is shown here.
-        OnBroscureLanguageChanged(languageDropdown.value);
-        int index = GetBroscureIndexByLanguage(Localization.CurrentLanguage.Language);
+        OnBrochureLanguageChanged(languageDropdown.value);
+        int index = GetBrochureIndexByLanguage(Localization.CurrentLanguage.Language);
         // Index 0 means the app language has no brochure of its own, so the country's system
         // language decides instead.
         if (index == 0)
@@ -74,14 +74,14 @@ public class MarketingLanguage : MonoBehaviour
     /// </summary>
     void CurrentLanguage_Changed(Localization.LanguageSubset lang)
     {
-        int index = GetBroscureIndexByLanguage(lang);
+        int index = GetBrochureIndexByLanguage(lang);
         languageDropdown.value = index;
     }
 
     /// <summary>
     /// Spanish has no case here, so it only reaches index 5 through the country fallback.
     /// </summary>
-    int GetBroscureIndexByLanguage(Localization.LanguageSubset lang)
+    int GetBrochureIndexByLanguage(Localization.LanguageSubset lang)
     {
         int index;
         switch (lang)
@@ -108,7 +108,7 @@ public class MarketingLanguage : MonoBehaviour
         return index;
     }
 
-    void OnBroscureLanguageChanged(int i)
+    void OnBrochureLanguageChanged(int i)
     {
         currentBrochureLang = brochureLanguages[i];
         buttonText.text = brochureMap[currentBrochureLang];

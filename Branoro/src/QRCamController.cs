@@ -10,8 +10,8 @@ public class qrCam : MonoBehaviour
 {
     public StringUnityEvent OnQrReady;
     Thread qrThread;
-    sbyte[] c;
-    private int W, H;
+    sbyte[] pixels;
+    private int width, height;
     
     bool enabledDecoding = false;
     bool enablerFromOtherthread = false;
@@ -85,7 +85,7 @@ public class qrCam : MonoBehaviour
     public void CancelQRREading()
     {
         enabledDecoding = false;
-        c = null;
+        pixels = null;
         scanAgainButton.interactable = true;
         enabledOnce = false;
         CloseScanner();
@@ -109,15 +109,15 @@ public class qrCam : MonoBehaviour
 
         if (image != null)
         {
-            // Copies the grayscale bytes as sbyte, the type this reader's decode takes; W and H
-            // come from the same frame.
-            c = new sbyte[image.Pixels.Length];
+            // Copies the grayscale bytes as sbyte, the type this reader's decode takes; width and
+            // height come from the same frame.
+            pixels = new sbyte[image.Pixels.Length];
             for (int i = 0; i < image.Pixels.Length; i++)
             {
-                c[i] = (sbyte) image.Pixels[i];
+                pixels[i] = (sbyte) image.Pixels[i];
             }
-            W = image.Width;
-            H = image.Height;
+            width = image.Width;
+            height = image.Height;
         }
     }
 
@@ -127,13 +127,13 @@ public class qrCam : MonoBehaviour
         {
             GetCameraImage();
             // No camera frame yet; try again next frame.
-            if (c == null || c.Length == 0)
+            if (pixels == null || pixels.Length == 0)
             {
                 return;
             }
             try
             {
-                lastResult = new com.google.zxing.qrcode.QRCodeReader().decode(c, W, H).Text;
+                lastResult = new com.google.zxing.qrcode.QRCodeReader().decode(pixels, width, height).Text;
                 enablerFromOtherthread = false;
                 StopQR();
             }
@@ -153,7 +153,7 @@ public class qrCam : MonoBehaviour
             {
                 lock (thisLock)
                 {
-                    lastResult = new com.google.zxing.qrcode.QRCodeReader().decode(c, W, H).Text;
+                    lastResult = new com.google.zxing.qrcode.QRCodeReader().decode(pixels, width, height).Text;
                     enablerFromOtherthread = false;
                 }
             }

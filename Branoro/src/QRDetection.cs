@@ -11,8 +11,8 @@ public class QRDetection : MonoBehaviour
 
     public bool enabledDecoding = false;
     Thread qrThread;
-    sbyte[] c;
-    private int W, H;
+    sbyte[] pixels;
+    private int width, height;
     Object thisLock = new Object();
     bool enablerFromOtherthread = false;
     private string lastResult;
@@ -59,14 +59,14 @@ public class QRDetection : MonoBehaviour
 
 
             GetCameraImage();
-            if (c == null || c.Length == 0)
+            if (pixels == null || pixels.Length == 0)
             {
                 return;
             }
 
             try
             {
-                lastResult = new com.google.zxing.qrcode.QRCodeReader().decode(c, W, H).Text;
+                lastResult = new com.google.zxing.qrcode.QRCodeReader().decode(pixels, width, height).Text;
                 enablerFromOtherthread = false;
                 StopQR();
             }
@@ -98,7 +98,7 @@ public class QRDetection : MonoBehaviour
     public void CancelQRREading()
     {
         enabledDecoding = false;
-        c = null;
+        pixels = null;
         enabledOnce = false;
 
     }
@@ -118,13 +118,13 @@ public class QRDetection : MonoBehaviour
 
 		if (image != null) 
 		{
-            c = new sbyte[image.Pixels.Length];
+            pixels = new sbyte[image.Pixels.Length];
             for (int i = 0; i < image.Pixels.Length; i++)
             {
-                c[i] = (sbyte)image.Pixels[i];
+                pixels[i] = (sbyte)image.Pixels[i];
             }
-            W = image.Width;
-            H = image.Height;
+            width = image.Width;
+            height = image.Height;
         }
 
  
@@ -143,7 +143,7 @@ public class QRDetection : MonoBehaviour
                 lock (thisLock)
                 {
 
-                    lastResult = new com.google.zxing.qrcode.QRCodeReader().decode(c, W, H).Text;
+                    lastResult = new com.google.zxing.qrcode.QRCodeReader().decode(pixels, width, height).Text;
                     enablerFromOtherthread = false;
                 }
 

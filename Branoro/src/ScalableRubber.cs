@@ -53,12 +53,10 @@ public class ScalableRubber : MonoBehaviour
             bounds.Encapsulate(childRenderer.bounds);
         }
 
-        // The bounds are already in world space, with the transform's scale in them.
-        Vector3 sizeInScale = bounds.size;
+        // The bounds are already in world space, with the transform's scale in them; the size x is
+        // used as the child's rest width to fit its length to the rest distance.
+        float restWidth = bounds.size.x;
 
-        // The size x is used as the child's rest width to fit its length to the rest distance.
-        float radii = sizeInScale.x;
-
-        center.localScale = new Vector3(defaultDistance/radii, 1, 1);
+        center.localScale = new Vector3(defaultDistance/restWidth, 1, 1);
     }
 }

@@ -6,7 +6,6 @@ public class SceneTransitionUI : MonoBehaviour
     public void StartTransition()
     {
         // Throws if no SceneTransition object is loaded.
-        SceneTransition sls = FindObjectOfType<SceneTransition>();
-        sls.LoadScene(sceneName);
+        FindObjectOfType<SceneTransition>().LoadScene(sceneName);
     }
 }

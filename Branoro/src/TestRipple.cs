@@ -41,10 +41,10 @@ public class TestRipple : MonoBehaviour
         Debug.Log("Animation Finished");
         ripple.SetBool("enlarge", false);
 
-        Invoke("OnDissaperAnimationFinished", enlargingAnimation.length);
+        Invoke("OnDisappearAnimationFinished", enlargingAnimation.length);
     }
 
-    void OnDissaperAnimationFinished()
+    void OnDisappearAnimationFinished()
     {
     }
 }

@@ -38,7 +38,7 @@ namespace Branoro.Popups
         /// </summary>
         private void OnDisable()
         {
-            manager.UntegisterPopupHandler(this);
+            manager.UnregisterPopupHandler(this);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Branoro.Popups
         /// <summary>
         /// Clears the Alert slot only when the registered Alert handler is the one leaving.
         /// </summary>
-        public void UntegisterPopupHandler(PopupHandler popupHandler)
+        public void UnregisterPopupHandler(PopupHandler popupHandler)
         {
             switch (popupHandler.type)
             {
