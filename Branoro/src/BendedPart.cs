@@ -78,7 +78,7 @@ public class BendedPart : MonoBehaviour
                 Debug.Log("Animating...");
                 // t runs 0 to (frames-1)/frames; the line after the loop snaps to the exact end
                 // pose. With 30 frames the last t is 29/30.
-                transform.rotation = Quaternion.Slerp(initialRotation, bendedRotation, (float)((float)frame / (float)(animationFrames)));
+                transform.rotation = Quaternion.Slerp(initialRotation, bendedRotation, (float)frame / animationFrames);
             }
             transform.rotation = bendedRotation;
             done();
@@ -91,7 +91,7 @@ public class BendedPart : MonoBehaviour
                 yield return null;
                 Debug.Log("Animating...");
                 // t runs from 1 down to 1/frames; initialRotation is applied after the loop.
-                transform.rotation = Quaternion.Slerp(initialRotation, bendedRotation, (float)((float)frame / (float)(animationFrames)));
+                transform.rotation = Quaternion.Slerp(initialRotation, bendedRotation, (float)frame / animationFrames);
             }
             transform.rotation = initialRotation;
             done();

@@ -67,7 +67,7 @@ public class CompassTriangle : MonoBehaviour
         // Negative z places the box in front of the sliders, pushed further out by zOffset.
         laserBox.localPosition = new Vector3(laserBox.localPosition.x, laserBox.localPosition.y, -1 * (zDiff + zOffset));
 
-        float angle = 57.2957795f * Mathf.Cos(zDiff/branchLenght);
+        float angle = Mathf.Rad2Deg * Mathf.Cos(zDiff/branchLenght);
 
         // Branches aim at the laser box after it moves, so this order must stay.
         leftBranch.LookAtOtherOnSameLevel(laserBox);

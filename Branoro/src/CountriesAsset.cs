@@ -17,12 +17,12 @@ public class CountriesAsset : ScriptableObject
     public CountriesAsset()
     {
         langCodes = new List<LangCodesLegend>();
-        langCodes.Add(new LangCodesLegend("English", 10));
-        langCodes.Add(new LangCodesLegend("German", 15));
-        langCodes.Add(new LangCodesLegend("Italian", 21));
-        langCodes.Add(new LangCodesLegend("French", 14));
-        langCodes.Add(new LangCodesLegend("Russian", 30));
-        langCodes.Add(new LangCodesLegend("Portuguese", 28));
+        langCodes.Add(new LangCodesLegend("English", (int)SystemLanguage.English));
+        langCodes.Add(new LangCodesLegend("German", (int)SystemLanguage.German));
+        langCodes.Add(new LangCodesLegend("Italian", (int)SystemLanguage.Italian));
+        langCodes.Add(new LangCodesLegend("French", (int)SystemLanguage.French));
+        langCodes.Add(new LangCodesLegend("Russian", (int)SystemLanguage.Russian));
+        langCodes.Add(new LangCodesLegend("Portuguese", (int)SystemLanguage.Portuguese));
     }
     [SerializeField] List<LangCodesLegend> langCodes;
     [SerializeField]
@@ -131,12 +131,12 @@ public class CountriesJsonTransferrable
     public CountriesJsonTransferrable()
     {
         langCodes = new List<LangCodesLegend>();
-        langCodes.Add(new LangCodesLegend("English", 10));
-        langCodes.Add(new LangCodesLegend("German", 15));
-        langCodes.Add(new LangCodesLegend("Italian", 21));
-        langCodes.Add(new LangCodesLegend("French", 14));
-        langCodes.Add(new LangCodesLegend("Russian", 30));
-        langCodes.Add(new LangCodesLegend("Portuguese", 28));
+        langCodes.Add(new LangCodesLegend("English", (int)SystemLanguage.English));
+        langCodes.Add(new LangCodesLegend("German", (int)SystemLanguage.German));
+        langCodes.Add(new LangCodesLegend("Italian", (int)SystemLanguage.Italian));
+        langCodes.Add(new LangCodesLegend("French", (int)SystemLanguage.French));
+        langCodes.Add(new LangCodesLegend("Russian", (int)SystemLanguage.Russian));
+        langCodes.Add(new LangCodesLegend("Portuguese", (int)SystemLanguage.Portuguese));
     }
     public List<LangCodesLegend> langCodes;
     public List<CountryEntryLocalized> countries;

@@ -90,8 +90,7 @@ public class CountriesDropdown : MonoBehaviour
         for(int i = 0; i < dropdown.options.Count; i++)
         {
             var text = dropdown.options[i].text;
-            var l = text.Length;
-            if (l < keyword.Length)
+            if (text.Length < keyword.Length)
                 continue;
 
             if (text.Substring(0,keyword.Length).ToLower() == keyword.ToLower())
@@ -118,10 +117,7 @@ public class CountriesDropdown : MonoBehaviour
         {
             // The scroll position runs from 1 at the top to 0 at the bottom, so the fraction is
             // inverted. For example, item 10 of 40 gives 0.25, and the position is 0.75.
-            float mvalue = (float)dropdown.value / (float)dropdown.options.Count;
-            
-            float newMvalue = 1 - mvalue;
-            list.verticalNormalizedPosition = newMvalue;
+            list.verticalNormalizedPosition = 1 - (float)dropdown.value / dropdown.options.Count;
         }
     }
 }

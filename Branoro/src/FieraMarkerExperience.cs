@@ -88,7 +88,7 @@ public class FieraMarkerExperience : MonoBehaviour
 
         UnityWebRequest www = new UnityWebRequest(apiUrl, "POST");
         byte[] bodyRaw = Encoding.UTF8.GetBytes(jsonToSend);
-        www.uploadHandler = (UploadHandler)new UploadHandlerRaw(bodyRaw);
+        www.uploadHandler = new UploadHandlerRaw(bodyRaw);
         www.SetRequestHeader("Content-Type", "application/json");
 
         // Both network and HTTP errors open the error dialog with the request's error text.

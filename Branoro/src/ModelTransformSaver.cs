@@ -34,9 +34,7 @@ public class ModelTransformSaver : MonoBehaviour
             // Assigns a Transform to FreeTransformLocal, so the JSON holds only the fields that
             // type serializes.
             contract.transform = transform;
-            string json = JsonUtility.ToJson(contract);
-
-            return json;
+            return JsonUtility.ToJson(contract);
         }
     }
 

@@ -151,7 +151,7 @@ public class OrbitCamera : MonoBehaviour
 
     void OrbitAroundAvoidObstacles(Vector2 delta)
     {
-        float angleX = (delta.x) * speed;
+        float angleX = delta.x * speed;
         if (delta.x != 0)
         {
             transform.RotateAround(player.position, Vector3.up, angleX);
